@@ -8,7 +8,7 @@ using UnityEngine;
 public static class Scenes
 {
     public const float COIN_Y = 0.1f;
-    static readonly Vector3 CAMERA = new Vector3(0, 0.6f, -0.44f);
+    static readonly Vector3 CAMERA = new Vector3(0, 2.2f, -4);
     static readonly Vector3 FORWARD = new Vector3(0, -0.5f, 0.866f);   // +z tilted down 30 degrees
     static readonly string[] COLLECTIONS = { "Bears", "Dice", "Gems", "Hearts", "Whistles", "Yo-Yos", "Umbrellas", "Sunglasses", "Fish", "Puppy" };
 
@@ -159,7 +159,7 @@ public static class Scenes
         player.TEXT_COIN_INCOME_POPUP = Get<TextMesh>(Text("Text_Coin_Income_Popup", "", hud, Pixel(220, 250, 0.1f)));
         player.EMITTER_PLUS_COIN_FX = Get<ParticleEmitter>(Make("Plus_Coin_FX", hud, CAMERA, typeof(ParticleEmitter)));
         player.EMMITER_PRIZE_MESSAGE = Get<ParticleEmitter>(Make("Prize_Message_FX", hud, CAMERA, typeof(ParticleEmitter)));
-        var messages = Make("Messages", hud, new Vector3(0, 1.4f, -0.3f)).transform;
+        var messages = Make("Messages", hud, CAMERA + new Vector3(0, 0.8f, 0.1f)).transform;
         Transform Message(string name, string text, float y = -50) => Text(name, text, messages, messages.position + new Vector3(0, y, 0)).transform;
         player.TRANS_BONUS_MESSAGES = Enumerable.Range(1, 6).Select(n => Message("Combo_" + n, "Combo x" + n)).ToArray();
         player.TRANS_PRIZE_MESSAGE = Message("Prize_Message", "Prize!", -30);
