@@ -38,6 +38,7 @@ public class InAppPurchasing : MonoBehaviour
 	
 	public virtual void  Start()
 	{
+		Connection_Message();
 		IABAndroid.init("YOUR_GOOGLE_PLAY_PUBLIC_KEY");
 		IABAndroid.startCheckBillingAvailableRequest();
 	}

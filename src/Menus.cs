@@ -398,6 +398,7 @@ public class Menus : MonoBehaviour
 								// nothing more.
 								yield return new WaitForSeconds(0.1f);
 								if (State.IAP_script.isBillingSupported()) {
+									State.IAP_script.StartCoroutine(State.IAP_script.Communicating_Billing_System());
 									IABAndroid.purchaseProduct(InAppPurchasing.GET_50_Coins);
 								}
 							}
@@ -407,6 +408,7 @@ public class Menus : MonoBehaviour
 								if (State.IAP_script.Can_Press_Purchase_Button()) {
 									yield return new WaitForSeconds(0.1f);
 									if (State.IAP_script.isBillingSupported()) {
+										State.IAP_script.StartCoroutine(State.IAP_script.Communicating_Billing_System());
 										IABAndroid.purchaseProduct(InAppPurchasing.GET_300_Coins);
 									}
 								}
@@ -416,6 +418,7 @@ public class Menus : MonoBehaviour
 									if (State.IAP_script.Can_Press_Purchase_Button()) {
 										yield return new WaitForSeconds(0.1f);
 										if (State.IAP_script.isBillingSupported()) {
+											State.IAP_script.StartCoroutine(State.IAP_script.Communicating_Billing_System());
 											IABAndroid.purchaseProduct(InAppPurchasing.GET_750_Coins);
 										}
 									}
@@ -425,6 +428,7 @@ public class Menus : MonoBehaviour
 										if (State.IAP_script.Can_Press_Purchase_Button()) {
 											yield return new WaitForSeconds(0.1f);
 											if (State.IAP_script.isBillingSupported()) {
+												State.IAP_script.StartCoroutine(State.IAP_script.Communicating_Billing_System());
 												IABAndroid.purchaseProduct(InAppPurchasing.GET_2000_Coins);
 											}
 										}

@@ -21,10 +21,12 @@ public class TapjoyScript : UnityEngine.MonoBehaviour
 	{ // Method Signature
 		TapjoyAndroid.init("YOUR_TAPJOY_APP_ID", "YOUR_TAPJOY_SECRET_KEY");
 		yield return new UnityEngine.WaitForSeconds((float)1);
-		TapjoyAndroid.getTapPoints();
+		Add_Free_Coins_To_Player(TapjoyAndroid.getTapPoints());
 	} // End Init_TapJoy
 	public virtual System.Collections.IEnumerator isFeaturedAppAvailable()
 	{ // Method Signature
+		OBJ_T_CONNECTION = State.IAP_script.OBJ_T_COMMUNICATING;
+		TEXT_CONNECTION = State.IAP_script.TEXT_COMMUNICATING;
 		if (UnityEngine.iPhoneSettings.internetReachability == UnityEngine.iPhoneNetworkReachability.NotReachable)
 		{ // if
 			OBJ_T_CONNECTION.active = true;

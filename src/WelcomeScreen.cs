@@ -114,7 +114,6 @@ public class WelcomeScreen : MonoBehaviour
 	{
 		State.menus_script.Start_Menus();
 		Set_Sound_Button_Texture();
-		State.menus_script.Start_Menus();
 		State.collections_manager_script.StartCoroutine_Auto(State.collections_manager_script.Start_CM());
 		State.game_script.Start_Game_Script();
 		State.pan_player_script.Start_Pan_Player();
