@@ -185,8 +185,8 @@ public class Progression : MonoBehaviour
     public virtual void  Set_Level_Req_When_Leveling_Up()
     {
         // Called after current_level is incremented, so the early step applies through the
-        // level-up into level 3, matching the loading loop.
-        if (current_level <= highest_early_level) {
+        // level-up into level 4, matching the loading loop.
+        if (current_level - 1 <= highest_early_level) {
             m_previous_level_req = level_req;
             level_req += level_req_early_addition;
         } else {
