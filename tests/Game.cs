@@ -25,14 +25,26 @@ sealed class Game
     /// <summary>Starts a game on the prefs file (a new one by default), after the setup call.</summary>
     public Game(string prefs = null, Action<Game> setup = null)
     {
-        Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        Prefs = prefs ?? NewPrefs();
         foreach (var name in OWN)
             context.LoadFromAssemblyName(new AssemblyName(name));
-        var hostType = Type("Host");
+        host = Activator.CreateInstance(Type("Host"), Prefs);
         Set("UnityEngine.Random", "seed", 5);
         setup?.Invoke(this);
-        host = Activator.CreateInstance(hostType, Prefs);
-        Started = (string)hostType.GetMethod("Start").Invoke(host, null);
+        Started = (string)host.GetType().GetMethod("Start").Invoke(host, null);
+    }
+
+    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+    /// <summary>A returning player's prefs, logged off now, with the given values.</summary>
+    public static string WritePrefs(params (string key, object value)[] values)
+    {
+        var now = DateTime.Now;
+        var lines = new (string, object)[] { ("logoff_month", now.Month), ("logoff_day", now.Day), ("logoff_hour", now.Hour), ("logoff_minute", now.Minute) }
+            .Concat(values).Select(v => v.Item1 + " " + (v.Item2 is int ? "int" : "float") + " " + Convert.ToString(v.Item2, System.Globalization.CultureInfo.InvariantCulture));
+        string path = NewPrefs();
+        File.WriteAllLines(path, lines);
+        return path;
     }
 
     public string Run(params string[] commands) =>
@@ -40,7 +52,7 @@ sealed class Game
 
     Type Type(string name) => context.Assemblies.Select(a => a.GetType(name)).First(t => t != null);
 
-    public object Get(string type, string member)
+    public dynamic Get(string type, string member)
     {
         var t = Type(type);
         return t.GetField(member)?.GetValue(null) ?? t.GetProperty(member)?.GetValue(null);
@@ -55,7 +67,27 @@ sealed class Game
             t.GetProperty(member).SetValue(null, value);
     }
 
-    public int Coins => (int)Get("State", "player_coins");
+    public dynamic Call(string type, string method, params object[] args) =>
+        Type(type).GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
+
+    /// <summary>One of the scripts as State holds it, e.g. "spawner_script".</summary>
+    public dynamic Script(string name) => Get("State", name);
+
+    /// <summary>A field of any access, e.g. a private one.</summary>
+    public static dynamic Field(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo f)
+                return f.GetValue(target);
+        throw new MissingFieldException(name);
+    }
+
+    /// <summary>A Vector3 of the game's own engine.</summary>
+    public object Vector(float x, float y, float z) => Activator.CreateInstance(Type("UnityEngine.Vector3"), x, y, z);
+
+    public int Coins => Get("State", "player_coins");
+
+    public string Log => string.Join("\n", (System.Collections.Generic.List<string>)Get("UnityEngine.Engine", "log"));
 
     /// <summary>A value from the prefs file as the game wrote it.</summary>
     public string Pref(string key) => File.ReadAllLines(Prefs).Select(l => l.Split(' ', 3)).FirstOrDefault(p => p[0] == key)?[2];
