@@ -182,12 +182,10 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public class Coroutine : YieldInstruction { }
+    public class Coroutine { }
 
     /// <summary>Counts scaled time, so a timeScale of 0 holds it.</summary>
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -225,9 +223,9 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
-    public enum KeyCode { None, Escape, Menu, Home }
+    public enum KeyCode { Escape, Menu, Home }
 
     public struct Touch
     {
@@ -311,7 +309,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
 
         public static void DeleteAll()
         {

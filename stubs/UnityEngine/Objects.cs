@@ -145,8 +145,6 @@ namespace UnityEngine
             return component;
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
         public Component GetComponent(Type type) => components.Find(c => !c.destroyed && type.IsInstanceOfType(c));
 
         public Component GetComponent(string type) => components.Find(c => !c.destroyed && c.GetType().Name == type);
@@ -179,10 +177,8 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public Renderer renderer => gameObject.renderer;
         public Rigidbody rigidbody => gameObject.rigidbody;
-        public ParticleEmitter particleEmitter => gameObject.particleEmitter;
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
 
         internal virtual void OnCloned() { }
     }
