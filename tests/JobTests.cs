@@ -239,7 +239,18 @@ public class JobTests
     {
         var game = new Game(Game.WritePrefs(("collectable00", 1), ("collectable01", 1), ("collectable02", 1), ("collectable03", 2), ("bears_cbonus", 1)));
         game.Run(CONTINUE);
-        Assert.Contains("screen: Collections", game.Run(PRIZES));
+        Assert.Contains("screen: Collections", game.Run(PRIZES, "wait 3"));
+        string bear = game.Run("tap 50 420");
+        Assert.Contains("~ Text_Line_3_Trade_Message: \"\" -> \"Sell Bear for 25 Coins.\"", bear);
+        Assert.Contains("\"Selling this will lock the bonus!\"", bear);
+        string sold = game.Run("tap 270 35");
+        Assert.Equal(70, game.Coins);
+        Assert.Contains("~ Bears_1: \"x1\" -> \"x0\"", sold);
+        Assert.Contains("log: sound: cant_sell", game.Run("tap 270 35"));
+        Assert.Equal(70, game.Coins);
+        Assert.Contains("~ Text_Line_3_Trade_Message: \"\" -> \"Sell Die for 25 Coins.\"", game.Run("tap 290 420", "tap 50 360"));
+        Assert.Contains("Coin Walls stay up longer.", game.Run("tap 290 360"));
+
         dynamic list = game.Script("collections_manager_script").transform;
         game.Run("drag 160 200 160 400");
         float released = list.localPosition.y;
@@ -249,16 +260,6 @@ public class JobTests
         list.localPosition = (dynamic)game.Vector(0, 4.2f, 0);
         game.Run("wait 2");
         Assert.Equal(3.6f, (float)list.localPosition.y, 3);
-        list.localPosition = (dynamic)game.Vector(0, 0, 0);
-
-        Assert.Contains("\"Selling this will lock the bonus!\"", game.Run("tap 50 420"));
-        string sold = game.Run("tap 270 35");
-        Assert.Equal(70, game.Coins);
-        Assert.Contains("~ Bears_1: \"x1\" -> \"x0\"", sold);
-        Assert.Contains("log: sound: cant_sell", game.Run("tap 270 35"));
-        Assert.Equal(70, game.Coins);
-        Assert.Contains("~ Text_Line_3_Trade_Message: \"\" -> \"Sell Die for 25 Coins.\"", game.Run("tap 290 420", "tap 50 360"));
-        Assert.Contains("Coin Walls stay up longer.", game.Run("tap 290 360"));
         Assert.Contains("screen: Game", game.Run("tap 280 455"));
     }
 

@@ -96,10 +96,11 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) => b && b.enabled && b.gameObject && b.gameObject.active;
 
+        /// <summary>A pass goes to the behaviours enabled when it begins, if still enabled at their turn.</summary>
         static void Each(MonoBehaviour[] behaviours, string method)
         {
-            foreach (var behaviour in behaviours)
-                if (behaviour.started && Runs(behaviour))
+            foreach (var behaviour in behaviours.Where(b => b.started && Runs(b)).ToArray())
+                if (Runs(behaviour))
                     Call(behaviour, method);
         }
 
