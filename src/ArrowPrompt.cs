@@ -16,9 +16,7 @@ public class ArrowPrompt : MonoBehaviour {
         OBJ_CIRCLE.active = true;
         OBJ_CIRCLE.renderer.material.renderQueue = 13000;
         if (use_arrow) {
-            // The circle and arrow share queue 13000, so which one draws on top between them is
-            // not fixed by the queue.
-            OBJ_ARROW.renderer.material.renderQueue = 13000;	// 13000 - 13002 is the render queues for the bonus prompt that shows up.
+            OBJ_ARROW.renderer.material.renderQueue = 13001;	// 13000 - 13002 is the render queues for the bonus prompt that shows up.
             OBJ_ARROW.active = true;
         }
         TEXT_MESSAGE.gameObject.active = true;
@@ -26,8 +24,8 @@ public class ArrowPrompt : MonoBehaviour {
     }
     
     /// <summary>
-    /// Shows the prompt, then sets the arrow pivot's z rotation in degrees and replaces the text;
-    /// the angle is applied to the arrow's parent, so the arrow turns about that pivot.
+    /// Shows the prompt, then sets the arrow pivot's z rotation in degrees and replaces the text
+    /// and its size; the angle is applied to the arrow's parent, so the arrow turns about that pivot.
     /// </summary>
     public virtual void Display_Custom (bool use_arrow, int arrow_angle, float text_size, string message) {
         Display (use_arrow);
@@ -37,6 +35,7 @@ public class ArrowPrompt : MonoBehaviour {
             OBJ_ARROW.transform.parent.localEulerAngles = arrow_angles;
         }
         TEXT_MESSAGE.text = message;
+        TEXT_MESSAGE.transform.localScale = new Vector3(text_size, text_size, text_size);
     }
     
     

@@ -597,9 +597,7 @@ public void  Clicked_On_Trinket (GameObject touched_object)//acts a lot like but
         for(int i = 0; i < trinket_count; i++)
         {
             Vector2 temp_indice = new Vector2 (sTools.Get_Pref ("s_trink_set" + i, 0), sTools.Get_Pref ("s_trink_member" + i, 0));
-            // The index is pushed before the checks below. A rejected entry stops the loop, and
-            // later saved entries are not loaded.
-            a_indices_trinkets_in_play_area.Push(temp_indice);
+            // A rejected entry stops the loop, and later saved entries are not loaded.
             if(!(temp_indice.x+1 <= A_COLLECTION_SCRIPTS.Length)) return;
             if(!(temp_indice.x >= 0)) return;
             if(!(temp_indice.y+1 <= A_COLLECTION_SCRIPTS[(int)temp_indice.x].A_TRINKET_PREFABS.Length)) return;
@@ -607,6 +605,7 @@ public void  Clicked_On_Trinket (GameObject touched_object)//acts a lot like but
             GameObject temp_trinket_prefab = A_COLLECTION_SCRIPTS[(int)temp_indice.x].A_TRINKET_PREFABS[(int)temp_indice.y];
             GameObject trinket = (GameObject)Instantiate(temp_trinket_prefab, TRANS_TRINKET_SPAWN.position, TRANS_TRINKET_SPAWN.rotation);
             a_obj_trinkets_in_play_area.Push(trinket);
+            a_indices_trinkets_in_play_area.Push(temp_indice);
             Transform trans = trinket.transform;
             Vector3 temp_position = trans.position;
             temp_position.x = sTools.Get_Pref ("s_trink_pos_x"+i, 1f);

@@ -129,7 +129,7 @@ public class Menus : MonoBehaviour
 			if (Screen.width >= 800 || Screen.height >= 800) {
 				AdMobAndroid.init("YOUR_ADMOB_PUBLISHER_ID");
 				density = AdMobAndroid.getScreenDensity();
-				AdMobAndroid.createBanner(AdMobAndroidAd.tablet_728x90, Screen.width / 2 - 369 * density, Screen.height - 90 * density);
+				AdMobAndroid.createBanner(AdMobAndroidAd.tablet_728x90, Screen.width / 2 - 364 * density, Screen.height - 90 * density);
 			}
 		}
 	}

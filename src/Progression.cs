@@ -173,9 +173,8 @@ public class Progression : MonoBehaviour
             level_req += level_req_early_addition;
             current_level++;
         }
-        // Here the comparison is strict, so XP equal to a later requirement stays on the lower
-        // level.
-        while (experience > level_req){
+        // As in play, reaching a later requirement exactly counts as levelling up.
+        while (experience >= level_req){
             m_previous_level_req = level_req;
             level_req = level_req * level_req_increase_multiplier + level_req_increase_coefficient;
             current_level++;

@@ -521,7 +521,7 @@ public class Spawner : MonoBehaviour {
 			if (Mathf.Abs(coin_to_convert.transform.position.x) > 0.75f)
 			{
 				//coin on the ledge or starting area
-				coin_to_convert = Find_Coin_Not_On_Edge( original_index, false ) as GameObject;
+				coin_to_convert = Find_Coin_Not_On_Edge( original_index, true ) as GameObject;
 			}
 			
 		}
@@ -575,9 +575,8 @@ public class Spawner : MonoBehaviour {
 	
 	/// <summary>
 	/// Swaps XP coin prefab indices to suit the player level. At or above the 100-XP level, 30
-	/// becomes 100. From the 75-XP level up, 15 becomes 75 and 30 becomes 100. At or below the
-	/// 75-XP level, 100 and 75 drop back to 30 and 15; at or below the 100-XP level, 100 drops back
-	/// to 30.
+	/// becomes 100. From the 75-XP level up, 15 becomes 75 and 30 becomes 100. Below the 75-XP
+	/// level, 100 and 75 drop back to 30 and 15; below the 100-XP level, 100 drops back to 30.
 	/// </summary>
 	public virtual int Convert_XP_Coin_Index_Based_On_Level( int coin_prefab_index )
 	{
@@ -595,16 +594,14 @@ public class Spawner : MonoBehaviour {
 				coin_prefab_index = m_100_xp_coin_index;
 		}
 		
-		// This second block runs after the first one, so at exactly the 75-XP minimum level the
-		// upgrades made above are turned back.
-		if (Progression.current_level <= Progression.min_level_75_xp_coin)
+		if (Progression.current_level < Progression.min_level_75_xp_coin)
 		{
 			if (coin_prefab_index == m_100_xp_coin_index)
 				coin_prefab_index = m_30_xp_coin_index;
 			else if (coin_prefab_index == m_75_xp_coin_index)
 				coin_prefab_index = m_15_xp_coin_index;
 		}
-		else if (Progression.current_level <= Progression.min_level_100_xp_coin)
+		else if (Progression.current_level < Progression.min_level_100_xp_coin)
 		{
 			if (coin_prefab_index == m_100_xp_coin_index)
 				coin_prefab_index = m_30_xp_coin_index;
@@ -860,13 +857,13 @@ public class Spawner : MonoBehaviour {
 			size++;
 			
 			Transform tr = new_coin.transform;
-			PlayerPrefs.SetFloat( "s_nbCoinx" + i, tr.position.x);
-			PlayerPrefs.SetFloat( "s_nbCoiny" + i, tr.position.y);
-			PlayerPrefs.SetFloat( "s_nbCoinz" + i, tr.position.z);
+			PlayerPrefs.SetFloat( "s_nbCoinx" + (size - 1), tr.position.x);
+			PlayerPrefs.SetFloat( "s_nbCoiny" + (size - 1), tr.position.y);
+			PlayerPrefs.SetFloat( "s_nbCoinz" + (size - 1), tr.position.z);
 			
-			PlayerPrefs.SetFloat( "s_nbCoinax" + i, tr.eulerAngles.x);
-			PlayerPrefs.SetFloat( "s_nbCoinay" + i, tr.eulerAngles.y);
-			PlayerPrefs.SetFloat( "s_nbCoinaz" + i, tr.eulerAngles.z);
+			PlayerPrefs.SetFloat( "s_nbCoinax" + (size - 1), tr.eulerAngles.x);
+			PlayerPrefs.SetFloat( "s_nbCoinay" + (size - 1), tr.eulerAngles.y);
+			PlayerPrefs.SetFloat( "s_nbCoinaz" + (size - 1), tr.eulerAngles.z);
 		}
 		
 		PlayerPrefs.SetInt ( "s_nb_coins_saved", size );
@@ -884,13 +881,13 @@ public class Spawner : MonoBehaviour {
 			size++;
 			
 			Transform tr = new_coin.transform;
-			PlayerPrefs.SetFloat( "s_bCoinx" + i, tr.position.x);
-			PlayerPrefs.SetFloat( "s_bCoiny" + i, tr.position.y);
-			PlayerPrefs.SetFloat( "s_bCoinz" + i, tr.position.z);
+			PlayerPrefs.SetFloat( "s_bCoinx" + (size - 1), tr.position.x);
+			PlayerPrefs.SetFloat( "s_bCoiny" + (size - 1), tr.position.y);
+			PlayerPrefs.SetFloat( "s_bCoinz" + (size - 1), tr.position.z);
 			
-			PlayerPrefs.SetFloat( "s_bCoinax" + i, tr.eulerAngles.x);
-			PlayerPrefs.SetFloat( "s_bCoinay" + i, tr.eulerAngles.y);
-			PlayerPrefs.SetFloat( "s_bCoinaz" + i, tr.eulerAngles.z);
+			PlayerPrefs.SetFloat( "s_bCoinax" + (size - 1), tr.eulerAngles.x);
+			PlayerPrefs.SetFloat( "s_bCoinay" + (size - 1), tr.eulerAngles.y);
+			PlayerPrefs.SetFloat( "s_bCoinaz" + (size - 1), tr.eulerAngles.z);
 		}
 		
 		PlayerPrefs.SetInt ( "s_b_coins_saved", size );
@@ -911,15 +908,15 @@ public class Spawner : MonoBehaviour {
 			Transform tr = special_coin.transform;
 			Coin special_coin_script = special_coin.GetComponent(typeof( Coin )) as Coin;
 			
-			PlayerPrefs.SetInt( "s_sp_coin_type" + i, special_coin_script.m_coin_type );
+			PlayerPrefs.SetInt( "s_sp_coin_type" + (size - 1), special_coin_script.m_coin_type );
 			
-			PlayerPrefs.SetFloat( "s_sp_coin_x" + i, tr.position.x);
-			PlayerPrefs.SetFloat( "s_sp_coin_y" + i, tr.position.y);
-			PlayerPrefs.SetFloat( "s_sp_coin_z" + i, tr.position.z);
+			PlayerPrefs.SetFloat( "s_sp_coin_x" + (size - 1), tr.position.x);
+			PlayerPrefs.SetFloat( "s_sp_coin_y" + (size - 1), tr.position.y);
+			PlayerPrefs.SetFloat( "s_sp_coin_z" + (size - 1), tr.position.z);
 			
-			PlayerPrefs.SetFloat( "s_sp_coin_ax" + i, tr.eulerAngles.x);
-			PlayerPrefs.SetFloat( "s_sp_coin_ay" + i, tr.eulerAngles.y);
-			PlayerPrefs.SetFloat( "s_sp_coin_az" + i, tr.eulerAngles.z);
+			PlayerPrefs.SetFloat( "s_sp_coin_ax" + (size - 1), tr.eulerAngles.x);
+			PlayerPrefs.SetFloat( "s_sp_coin_ay" + (size - 1), tr.eulerAngles.y);
+			PlayerPrefs.SetFloat( "s_sp_coin_az" + (size - 1), tr.eulerAngles.z);
 		}
 		
 		PlayerPrefs.SetInt ( "sp_coins_saved", size );
@@ -946,9 +943,9 @@ public class Spawner : MonoBehaviour {
 			num_special_coins++;
 			Coin script = special_coin.GetComponent(typeof(Coin)) as Coin;
 			Transform coin_transform = special_coin.transform;
-			PlayerPrefs.SetInt( "s_sp_coin_type" + i, script.m_coin_type );
-			PlayerPrefs.SetFloat( "s_sp_coin_x" + i, coin_transform.position.x);
-			PlayerPrefs.SetFloat( "s_sp_coin_z" + i, coin_transform.position.z);
+			PlayerPrefs.SetInt( "s_sp_coin_type" + (num_special_coins - 1), script.m_coin_type );
+			PlayerPrefs.SetFloat( "s_sp_coin_x" + (num_special_coins - 1), coin_transform.position.x);
+			PlayerPrefs.SetFloat( "s_sp_coin_z" + (num_special_coins - 1), coin_transform.position.z);
 		}
 		PlayerPrefs.SetInt ( "sp_coins_saved", num_special_coins );
 	}

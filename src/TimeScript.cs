@@ -48,7 +48,7 @@ public class TimeScript : UnityEngine.MonoBehaviour
 			{ // if
 				return MAX_HOUR_DIFF * 60;
 			} // End if
-			return 0;
+			return MAX_HOUR_DIFF * 60;
 		} // End if
 		// Two or more calendar days apart is at least 24 hours, so the maximum is returned.
 		if (day_diff >= 2)
@@ -66,7 +66,7 @@ public class TimeScript : UnityEngine.MonoBehaviour
 		} // End if
 		hour_diff *= 60;
 		int minute_diff = time_now.Minute - sTools.Get_Pref("logoff_minute", 0);
-		return minute_diff + hour_diff;
+		return Math.Min(minute_diff + hour_diff, MAX_HOUR_DIFF * 60);
 	} // End Determine_Minutes_Passed
 	public virtual void Main()
 	{ // Method Signature

@@ -248,7 +248,6 @@ public class WelcomeScreen : MonoBehaviour
 				{
 					// On release, a touch over a different object cancels the pressed button
 					// instead of activating it.
-					Button_Down(InputTools.hit_object);
 					if (InputTools.hit_object == m_down_button)
 					{
 						Button_Up(InputTools.hit_object);
@@ -261,7 +260,6 @@ public class WelcomeScreen : MonoBehaviour
 			}
 			else if (InputTools.Raycast_Hit_Something(touch))
 			{
-				Button_Down(InputTools.hit_object);
 				// Dragging off the pressed button cancels it once; dragging back onto it presses
 				// it again.
 				if (InputTools.hit_object != m_down_button)

@@ -37,15 +37,14 @@ public class sTools : MonoBehaviour
 	
 	public static string Add_Commas_To_Number (int amount)
 	{string text = amount.ToString();
-		int len = text.Length;
+		int len = text.TrimStart('-').Length;
 		int comma_pos = 3;
 		int commas_added = 0;
 		while(len > comma_pos)
 		{
 			int adding_comma_to = comma_pos+commas_added;
 			// Inserts a comma before each group of three digits from the right, counting commas
-			// already added; e.g. 1234567 becomes 1,234,567. A minus sign counts as a digit, so
-			// -123 becomes -,123.
+			// already added; e.g. 1234567 becomes 1,234,567 and -1234 becomes -1,234.
 			text = text.Substring(0, text.Length-adding_comma_to) + "," + text.Substring(text.Length-adding_comma_to, adding_comma_to);
 			commas_added++;
 			comma_pos += 3;
@@ -60,7 +59,7 @@ public class sTools : MonoBehaviour
 		}
 		// Cuts, not rounds, to two decimals; e.g. 3.456 becomes "3.45" and 0.05 becomes ".05",
 		// with no leading zero below 1.
-		int new_amount_i = (int)(amount * 100);
+		int new_amount_i = (int)((decimal)amount * 100);
 		string new_amount = new_amount_i.ToString();
 		return (new_amount_i < 100) ? ((new_amount_i < 10) ? (".0" + new_amount) : ("." + new_amount)) : (new_amount.Substring(0, new_amount.Length-2) + "." + new_amount.Substring(new_amount.Length-2, 2));}
 	

@@ -43,7 +43,13 @@ public class JobTests
         game.Run("tap 50 170");
         Assert.Equal(0, game.Get("State", "sound_is_on"));
         Assert.Equal("0", game.Pref("sound_onoff"));
+        // Dragged from Continue onto Why?, neither is taken and both lose the pressed colour.
+        dynamic welcome = game.Script("welcome_screen_script");
+        Assert.DoesNotContain("Prompt_Why_Message", game.Run("drag 160 100 270 170"));
+        Assert.Equal(0f, (float)welcome.RENDERER_T_WHY.material.color.g);
+        Assert.Equal(0f, (float)welcome.RENDERER_T_CONTINUE.material.color.g);
         Assert.Contains("screen: Game", game.Run(CONTINUE));
+        Assert.Equal(0f, (float)welcome.RENDERER_T_CONTINUE.material.color.g);
     }
 
     [Fact]
@@ -232,6 +238,11 @@ public class JobTests
         Assert.Contains("log: sound: collection_relocked", relocked);
         Assert.Equal(0, set.Get("State", "coin_regen_bonus_index"));
         Assert.Equal("0", set.Pref("bears_cbonus"));
+
+        // A saved prize of no collection is not loaded, and a later prize counts in its own.
+        var stray = new Game(Game.WritePrefs(("trinks_saved", 1), ("s_trink_set0", 12)));
+        stray.Run(CONTINUE, "fall 40", "wait 5");
+        Assert.Contains("+ Prize_Message", stray.Run("prize"));
     }
 
     [Fact]
@@ -358,7 +369,7 @@ public class JobTests
     {
         Assert.Contains("log: ad banner phone_320x50 at 0, 430", new Game().Started);
         var tablet = new Game(setup: g => { g.Set("UnityEngine.Screen", "width", 800); g.Set("UnityEngine.Screen", "height", 1280); });
-        Assert.Contains("log: ad banner tablet_728x90 at 31, 1190", tablet.Started);
+        Assert.Contains("log: ad banner tablet_728x90 at 36, 1190", tablet.Started);
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public class RuleTests
         Logoff(4, 30, 23, 0);
         Assert.Equal(1440, time.Determine_Minutes_Passed(new DateTime(2026, 5, 1, 1, 0, 0)));
         Logoff(4, 10, 9, 0);
-        Assert.Equal(0, time.Determine_Minutes_Passed(new DateTime(2026, 5, 10, 9, 30, 0)));
+        Assert.Equal(1440, time.Determine_Minutes_Passed(new DateTime(2026, 5, 10, 9, 30, 0)));
         Logoff(12, 31, 23, 50);
         Assert.Equal(1440, time.Determine_Minutes_Passed(new DateTime(2027, 1, 1, 0, 10, 0)));
     }
@@ -38,7 +38,7 @@ public class RuleTests
     [Fact]
     public void Level_requirements_and_the_level_up_bonus_cycle()
     {
-        foreach (var (xp, level, req) in new[] { (0, 1, 40f), (39, 1, 40f), (40, 2, 100f), (160, 4, 220f), (220, 4, 220f), (221, 5, 304.4f), (305, 6, 390.488f) })
+        foreach (var (xp, level, req) in new[] { (0, 1, 40f), (39, 1, 40f), (40, 2, 100f), (160, 4, 220f), (219, 4, 220f), (220, 5, 304.4f), (305, 6, 390.488f) })
         {
             Progression.Loading_Determine_Level_And_Level_Reqs(xp);
             Assert.Equal(level, Progression.current_level);
@@ -120,7 +120,7 @@ public class RuleTests
     public void Xp_coins_follow_the_level_edges()
     {
         var spawner = new Spawner();
-        foreach (var (level, from, to) in new[] { (10, 10, 7), (10, 9, 6), (49, 6, 6), (50, 6, 6), (50, 7, 7), (51, 6, 9), (51, 7, 7), (75, 7, 7), (75, 6, 6), (76, 7, 10), (76, 6, 6) })
+        foreach (var (level, from, to) in new[] { (10, 10, 7), (10, 9, 6), (49, 9, 6), (50, 6, 9), (50, 7, 7), (74, 10, 7), (75, 7, 10), (75, 6, 6) })
         {
             Progression.current_level = level;
             Assert.Equal(to, spawner.Convert_XP_Coin_Index_Based_On_Level(from));
@@ -180,7 +180,7 @@ public class RuleTests
         Assert.Equal("999", sTools.Add_Commas_To_Number(999));
         Assert.Equal("1,000", sTools.Add_Commas_To_Number(1000));
         Assert.Equal("1,234,567", sTools.Add_Commas_To_Number(1234567));
-        Assert.Equal("-,123", sTools.Add_Commas_To_Number(-123));
+        Assert.Equal("-123", sTools.Add_Commas_To_Number(-123));
         Assert.Equal("3.45", sTools.Truncate_Number_Two_Digits(3.456f));
         Assert.Equal(".05", sTools.Truncate_Number_Two_Digits(0.05f));
         Assert.Equal(".50", sTools.Truncate_Number_Two_Digits(0.5f));
