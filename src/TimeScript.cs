@@ -44,10 +44,6 @@ public class TimeScript : UnityEngine.MonoBehaviour
 		int day_diff = time_now.Day - sTools.Get_Pref("logoff_day", 0);
 		if (month_diff >= 1)
 		{ // if
-			if (day_diff != 0)
-			{ // if
-				return MAX_HOUR_DIFF * 60;
-			} // End if
 			return MAX_HOUR_DIFF * 60;
 		} // End if
 		// Two or more calendar days apart is at least 24 hours, so the maximum is returned.
