@@ -89,7 +89,7 @@ public class State : UnityEngine.MonoBehaviour
 	/// above their base tier.
 	/// </summary>
 	public static void Set_All_Bonus_Indexes()
-	{ // Method Signature
+	{
 		Set_Coin_Regeneration_Index();
 		Set_Current_Barrier_Duration_Index();
 		Set_Current_Special_Coin_Value_Index();
@@ -103,46 +103,46 @@ public class State : UnityEngine.MonoBehaviour
 		// Reset before counting so that calling this again does not add to an earlier total.
 		initial_bonuses_unlocked = 0;
 		if (coin_regen_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (coin_walls_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (special_coin_value_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (drop_frequency_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (save_from_sides_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (regen_limit_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (coin_shower_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (bonus_xp_for_prizes_and_special_coins > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
+		}
 		if (giant_coin_prize_bonus_index > 0)
-		{ // if
+		{
 			initial_bonuses_unlocked++;
-		} // End if
-	} // End Set_All_Bonus_Indexes
+		}
+	}
 	public static void Reset_Static_Vars()
-	{ // Method Signature
-	} // End Reset_Static_Vars
+	{
+	}
 	public virtual void Main()
-	{ // Method Signature
-	} // End Main
-} // End State
+	{
+	}
+}

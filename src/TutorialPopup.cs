@@ -19,90 +19,90 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 	private int m_got_triple_coin_once;
 	private int m_got_coin_attack_once = 1;
 	public virtual void Awake()
-	{ // Method Signature
+	{
 		State.tutorial_popup_script = this;
-	} // End Awake
+	}
 	public virtual void Start_Tutorial_Script()
-	{ // Method Signature
+	{
 		m_got_triple_coin_once = sTools.Get_Pref("got_triple-coin_once", 0);
-	} // End Start_Tutorial_Script
+	}
 	/// <summary>
 	/// An index of -1 tracks single drops: type 4 adds one, type 3 subtracts one, and type 1 marks
 	/// the tip as seen. A net count of five shows the tip. Index 3 shows its tip on the third
 	/// triple coin, and index 4 shows its tip at once.
 	/// </summary>
 	public virtual void Check_Tutorial(int v_coin_index, int v_type)
-	{ // Method Signature
+	{
 		int coin_index;
 		coin_index = v_coin_index;
 		if (coin_index == -1)
-		{ // if
+		{
 			if (m_got_single_drop_tip_once != 0)
-			{ // if
+			{
 				return;
-			} // End if
+			}
 			if (v_type == 4)
-			{ // if
+			{
 				numSingleDrops++;
 			}
 			else
-			{ // else
+			{
 				if (v_type == 3)
-				{ // if
+				{
 					numSingleDrops--;
 				}
 				else
-				{ // else
+				{
 					if (v_type == 1)
-					{ // if
+					{
 						m_got_single_drop_tip_once = 1;
-					} // End if
-				} // End if
-			} // End if
+					}
+				}
+			}
 			UnityEngine.PlayerPrefs.SetInt("got_single-drop_tip_once", 1);
 			if (numSingleDrops >= 5)
-			{ // if
+			{
 				StartCoroutine_Auto(Display_SingleDrop_Tip());
-			} // End if
+			}
 			return;
 		}
 		else
-		{ // else
+		{
 			if (coin_index == 3)
-			{ // if
+			{
 				if (m_got_triple_coin_once != 0)
-				{ // if
+				{
 					return;
-				} // End if
+				}
 				numTripleCoins++;
 				if (numTripleCoins >= 3)
-				{ // if
+				{
 					StartCoroutine_Auto(Display_TripleCoin_Tip());
-				} // End if
+				}
 				return;
 			}
 			else
-			{ // else
+			{
 				if (coin_index == 4)
-				{ // if
+				{
 					if (m_got_coin_attack_once != 0)
-					{ // if
+					{
 						return;
-					} // End if
+					}
 					StartCoroutine_Auto(Display_CoinAttack_Tutorial());
 					return;
-				} // End if
-			} // End if
-		} // End if
-	} // End Check_Tutorial
+				}
+			}
+		}
+	}
 	public virtual System.Collections.IEnumerator Display_SingleDrop_Tip()
-	{ // Method Signature
+	{
 		// A tip is skipped if another one paused the game within the last 0.25 s, so tips never
 		// stack or reset the pause timer.
 		if (UnityEngine.Time.realtimeSinceStartup - pauseStart <= numSecondsDelay)
-		{ // if
+		{
 			yield break;
-		} // End if
+		}
 		S_PROMPT_TRY_TAPPING.Display(true);
 		pauseStart = UnityEngine.Time.realtimeSinceStartup;
 		m_got_single_drop_tip_once = 1;
@@ -111,48 +111,48 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 		// 0. This lets the prompt appear for a frame before play freezes.
 		yield return new UnityEngine.WaitForSeconds(0.1f);
 		UnityEngine.Time.timeScale = (float)0;
-	} // End Display_SingleDrop_Tip
+	}
 	public virtual System.Collections.IEnumerator Display_TripleCoin_Tip()
-	{ // Method Signature
+	{
 		if (UnityEngine.Time.realtimeSinceStartup - pauseStart <= numSecondsDelay)
-		{ // if
+		{
 			yield break;
-		} // End if
+		}
 		S_PROMPT_DOUBLE_TRIPLE.Display(true);
 		pauseStart = UnityEngine.Time.realtimeSinceStartup;
 		m_got_triple_coin_once = 1;
 		UnityEngine.PlayerPrefs.SetInt("got_triple-coin_once", 1);
 		yield return new UnityEngine.WaitForSeconds(0.1f);
 		UnityEngine.Time.timeScale = (float)0;
-	} // End Display_TripleCoin_Tip
+	}
 	public virtual System.Collections.IEnumerator Display_CoinAttack_Tutorial()
-	{ // Method Signature
+	{
 		if (UnityEngine.Time.realtimeSinceStartup - pauseStart <= numSecondsDelay)
-		{ // if
+		{
 			yield break;
-		} // End if
+		}
 		S_PROMPT_COIN_ATTACK.Display(true);
 		pauseStart = UnityEngine.Time.realtimeSinceStartup;
 		m_got_coin_attack_once = 1;
 		UnityEngine.PlayerPrefs.SetInt("got_coin-attack_once", 1);
 		yield return new UnityEngine.WaitForSeconds(0.1f);
 		UnityEngine.Time.timeScale = (float)0;
-	} // End Display_CoinAttack_Tutorial
+	}
 	public virtual void Update()
-	{ // Method Signature
+	{
 		if (InputTools.Get_Touch_Count() == 1)
-		{ // if
+		{
 			// In the editor there is no real touch. The default Touch is passed to InputTools
 			// instead of calling GetTouch.
 			UnityEngine.Touch v_t = default(UnityEngine.Touch);
 			if (!State.testing_in_editor)
-			{ // if
+			{
 				v_t = UnityEngine.Input.GetTouch(0);
-			} // End if
+			}
 			// Requiring the same 0.25 s delay stops the tap that caused the tip from also closing
 			// it. Only a tip pause, where timeScale is 0, gets resumed here.
 			if (InputTools.Phase_is_Ended(v_t) && UnityEngine.Time.timeScale == 0 && UnityEngine.Time.realtimeSinceStartup - pauseStart >= numSecondsDelay)
-			{ // if
+			{
 				// Resumes at the configured game speed rather than 1, so a changed game speed is
 				// kept after the tip closes.
 				UnityEngine.Time.timeScale = State.unpaused_game_speed;
@@ -160,10 +160,10 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 				S_PROMPT_DOUBLE_TRIPLE.gameObject.SetActiveRecursively(false);
 				S_PROMPT_COIN_ATTACK.gameObject.SetActiveRecursively(false);
 				State.paused = false;
-			} // End if
-		} // End if
-	} // End Update
+			}
+		}
+	}
 	public virtual void Main()
-	{ // Method Signature
-	} // End Main
-} // End TutorialPopup
+	{
+	}
+}
