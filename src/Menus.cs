@@ -82,21 +82,19 @@ public class Menus : MonoBehaviour
 		// again after each texture swap.
 		MAT_AD_MATERIAL.renderQueue = 13000;
 		StartCoroutine(Next_Ad());
-		GameObject game_object;
 		// The existing Flurry and billing objects are reused when present, so a second copy is not
 		// created when menus start again.
-		game_object = GameObject.Find("Flurry(Clone)");
-		if (!(bool)game_object) {
-			game_object = (GameObject)Instantiate(FLURRY_PREFAB);
+		GameObject flurry_object = GameObject.Find("Flurry(Clone)");
+		if (!flurry_object) {
+			flurry_object = (GameObject)Instantiate(FLURRY_PREFAB);
 		}
-		GameObject game_object_1;
-		game_object_1 = GameObject.Find("IABAndroidManager");
-		if (!(bool)game_object_1) {
-			game_object_1 = (GameObject)Instantiate(IAB_PREFAB);
+		GameObject billing_object = GameObject.Find("IABAndroidManager");
+		if (!billing_object) {
+			billing_object = (GameObject)Instantiate(IAB_PREFAB);
 		}
 		// Billing lookups go through the component on whichever object was found or created.
-		m_in_app_billing = (InAppPurchasing)game_object_1.GetComponent(typeof(InAppPurchasing));
-		m_flurry_object = game_object;
+		m_in_app_billing = (InAppPurchasing)billing_object.GetComponent(typeof(InAppPurchasing));
+		m_flurry_object = flurry_object;
 	}
 
 	public virtual IEnumerator Next_Ad ()
@@ -136,51 +134,34 @@ public class Menus : MonoBehaviour
 
 	public virtual void Open_Coin_Shop ()
 	{
-		int d;
-		Vector3 v;
-		float f;
-		Vector3 r;
-
 		// The menu strip slides on x: 10 shows the coin shop, −5 collections, 0 the game, and 20
 		// the menu-key screen.
-		d = 10;
-		v = TRANS_MENUS.position;
-		v.x = f = d;
-		TRANS_MENUS.position = r = v;
+		Vector3 v = TRANS_MENUS.position;
+		v.x = 10;
+		TRANS_MENUS.position = v;
 	}
 
 	public virtual void Set_Position_To_Collections_Active ()
 	{
-		int d;
-		Vector3 v;
-		float f;
-		Vector3 r;
-
-		d = -5;
-		v = TRANS_MENUS.position;
-		v.x = f = d;
-		TRANS_MENUS.position = r = v;
+		Vector3 v = TRANS_MENUS.position;
+		v.x = -5;
+		TRANS_MENUS.position = v;
 	}
 
 	public virtual IEnumerator Offline_Multasking_Coin_Regeneration ()
 	{
-		bool already_at_regen_lmit;
-
 		// This polls once per second for the rest of the object's life. Each poll with enough
 		// elapsed minutes grants coins again and shows the welcome screen again.
 		for (;;) {
 			yield return new WaitForSeconds(1f);
-			float minutes_passed;
-			minutes_passed = State.time_script.Get_Minutes_Passed();
-			int coins_gained;
+			float minutes_passed = State.time_script.Get_Minutes_Passed();
 			// Whole coins earned while away, truncated. For example, 23 minutes at 5 minutes per
 			// coin gives 4 coins, and the leftover 3 minutes are dropped.
-			coins_gained = (int)(minutes_passed / State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index]);
-			int regen_limit;
-			regen_limit = State.Get_Coin_Regen_Limit();
+			int coins_gained = (int)(minutes_passed / State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index]);
+			int regen_limit = State.Get_Coin_Regen_Limit();
 			// This is captured before any coins are granted, so the welcome screen reports the
 			// state the player returned to, not the state after the grant.
-			already_at_regen_lmit = State.player_coins >= regen_limit;
+			bool already_at_regen_lmit = State.player_coins >= regen_limit;
 			if (coins_gained > 0 && State.player_coins < regen_limit) {
 				// The grant is clamped so the total never goes above the regen limit. With 95
 				// coins, a limit of 100 and 10 earned, only 5 are added.
@@ -216,17 +197,12 @@ public class Menus : MonoBehaviour
 					// Tapping for the game runs on every frame that has no hardware key release.
 					State.game_script.Game_Script_Tapping();
 					if (InputTools.Get_Touch_Count() > 0) {
-						Touch finger;
-						finger = new Touch();
+						Touch finger = new Touch();
 						// In the editor the touch stays default, and InputTools derives position
 						// and phase from its own source.
 						if (!State.testing_in_editor) {
 							finger = Input.GetTouch(0);
 						}
-						Ray ray;
-						ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(finger));
-						RaycastHit hit;
-						hit = new RaycastHit();
 						if (InputTools.Phase_is_Began(finger)) {
 							if (InputTools.Raycast_Hit_Something(finger)) {
 								// The pressed button is remembered so release and drag can be
@@ -307,41 +283,27 @@ public class Menus : MonoBehaviour
 
 	public virtual void Android_Back_Button ()
 	{
-		int d;
-		float f;
-		Vector3 v;
 		State.collections_manager_script.enabled = false;
 		// This is true when x is outside the ±0.1 band around 0, so float drift still counts as
 		// the game screen. Off the game screen, back returns to x 0. On it, back slides to x 15.
 		if (TRANS_MENUS.position.x < -0.1f || !(TRANS_MENUS.position.x <= 0.1f)) {
-			d = 0;
-			v = TRANS_MENUS.position;
-			v.x = f = d;
+			Vector3 v = TRANS_MENUS.position;
+			v.x = 0;
 			TRANS_MENUS.position = v;
 		}
 		else {
-			int d_1;
-			Vector3 v_1;
-			float f_1;
-			d_1 = 15;
-			v_1 = TRANS_MENUS.position;
-			v_1.x = f_1 = d_1;
-			TRANS_MENUS.position = v_1;
+			Vector3 v = TRANS_MENUS.position;
+			v.x = 15;
+			TRANS_MENUS.position = v;
 		}
 	}
 
 	public virtual void Android_Menu_Button ()
 	{
-		int d;
-		Vector3 v;
-		float f;
-		Vector3 r;
-
 		State.collections_manager_script.enabled = false;
-		d = 20;
-		v = TRANS_MENUS.position;
-		v.x = f = d;
-		TRANS_MENUS.position = r = v;
+		Vector3 v = TRANS_MENUS.position;
+		v.x = 20;
+		TRANS_MENUS.position = v;
 	}
 
 	public virtual IEnumerator Android_Home_Button ()
@@ -371,16 +333,10 @@ public class Menus : MonoBehaviour
 		}
 		else {
 			if (touched_object == OBJ_B_BACK_TO_GAME) {
-				int x;
-				Vector3 t;
-				float f_1;
-				Vector3 r_1;
-
 				State.collections_manager_script.enabled = false;
-				x = 0;
-				t = TRANS_MENUS.position;
-				t.x = f_1 = x;
-				TRANS_MENUS.position = r_1 = t;
+				Vector3 v = TRANS_MENUS.position;
+				v.x = 0;
+				TRANS_MENUS.position = v;
 			}
 			else {
 				if (touched_object == OBJ_B_TAP_JOY) {
@@ -435,15 +391,9 @@ public class Menus : MonoBehaviour
 									}
 									else {
 										if (touched_object == OBJ_B_IAP_BACK) {
-											int x_1;
-											Vector3 t_1;
-											float f_2;
-											Vector3 r_2;
-
-											x_1 = 0;
-											t_1 = TRANS_MENUS.position;
-											t_1.x = f_2 = x_1;
-											TRANS_MENUS.position = r_2 = t_1;
+											Vector3 v = TRANS_MENUS.position;
+											v.x = 0;
+											TRANS_MENUS.position = v;
 										}
 										else {
 											if (touched_object == OBJ_AD_SPACE) {
@@ -451,15 +401,9 @@ public class Menus : MonoBehaviour
 											}
 											else {
 												if (touched_object == OBJ_B_NO_DONT_EXIT) {
-													int x_2;
-													Vector3 t_2;
-													float f_3;
-													Vector3 r_3;
-
-													x_2 = 0;
-													t_2 = TRANS_MENUS.position;
-													t_2.x = f_3 = x_2;
-													TRANS_MENUS.position = r_3 = t_2;
+													Vector3 v = TRANS_MENUS.position;
+													v.x = 0;
+													TRANS_MENUS.position = v;
 												}
 												else {
 													if (touched_object == OBJ_B_YES_EXIT) {
@@ -469,15 +413,9 @@ public class Menus : MonoBehaviour
 													}
 													else {
 														if (touched_object == OBJ_B_OPTIONS_BACK) {
-															int x_3;
-															Vector3 t_3;
-															float f_4;
-															Vector3 r_4;
-
-															x_3 = 0;
-															t_3 = TRANS_MENUS.position;
-															t_3.x = f_4 = x_3;
-															TRANS_MENUS.position = r_4 = t_3;
+															Vector3 v = TRANS_MENUS.position;
+															v.x = 0;
+															TRANS_MENUS.position = v;
 														}
 													}
 												}

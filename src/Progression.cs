@@ -115,12 +115,8 @@ public class Progression : MonoBehaviour
         // 30 / 60 = 0.725.
         float new_progress_bar_scale = 1.45f * (current_xp - m_previous_level_req) / (level_req - m_previous_level_req);
         Vector3 v = OBJ_LEVEL_BAR_PROGRESS.localScale;
-        float _val = new_progress_bar_scale;
-        Vector3 vector = new Vector3();
-        float new_scale_x = _val;
-        v.x = new_scale_x;
-        Vector3 z = vector = v;
-        OBJ_LEVEL_BAR_PROGRESS.localScale = z;
+        v.x = new_progress_bar_scale;
+        OBJ_LEVEL_BAR_PROGRESS.localScale = v;
 
 
         // Only shrinks; a level that drops below 10 after a reset keeps its reduced size.

@@ -47,14 +47,11 @@ public class WelcomeScreen : MonoBehaviour
 		enabled = true;
 		Income_Rules_Message();
 		Display_Coins_Gained_Message(coins_gained, already_at_regen_lmit);
-		int num = 5;
 		Vector3 vector = State.menus_script.TRANS_MENUS.position;
-		float num2;
 		// Moving the menus root to x = 5 takes the menus out of the way while this screen is up;
 		// Continue moves it back to x = 0.
-		vector.x = (num2 = num);
-		Vector3 vector2;
-		State.menus_script.TRANS_MENUS.position = (vector2 = vector);
+		vector.x = 5;
+		State.menus_script.TRANS_MENUS.position = vector;
 	}
 
 	public virtual IEnumerator Why_Not_Prompt()
@@ -93,12 +90,9 @@ public class WelcomeScreen : MonoBehaviour
 		State.menus_script.StartCoroutine_Auto(State.menus_script.Offline_Multasking_Coin_Regeneration());
 		Income_Rules_Message();
 		enabled = true;
-		int num = 5;
 		Vector3 vector = State.menus_script.TRANS_MENUS.position;
-		float num2;
-		vector.x = (num2 = num);
-		Vector3 vector2;
-		State.menus_script.TRANS_MENUS.position = (vector2 = vector);
+		vector.x = 5;
+		State.menus_script.TRANS_MENUS.position = vector;
 		if (State.full_version == 0)
 		{
 			State.collections_manager_script.MAX_Y += 0.3f;
@@ -134,12 +128,9 @@ public class WelcomeScreen : MonoBehaviour
 
 	public virtual void Set_Rendering()
 	{
-		float num = 0.8f;
 		Color color = renderer.material.color;
-		float num2;
-		color.a = (num2 = num);
-		Color color2;
-		renderer.material.color = (color2 = color);
+		color.a = 0.8f;
+		renderer.material.color = color;
 		RENDERER_T_CONTINUE.material.color = Color.black;
 		// A very high render queue draws these labels after the other geometry so the button text
 		// stays on top.
@@ -189,12 +180,9 @@ public class WelcomeScreen : MonoBehaviour
 
 	public virtual void Set_Colors_And_RenderQueue()
 	{
-		float num = 0.8f;
 		Color color = renderer.material.color;
-		float num2;
-		color.a = (num2 = num);
-		Color color2;
-		renderer.material.color = (color2 = color);
+		color.a = 0.8f;
+		renderer.material.color = color;
 		RENDERER_T_CONTINUE.material.color = Color.black;
 		RENDERER_T_CONTINUE.material.renderQueue = 10000;
 		RENDERER_T_WHY.material.color = Color.black;
@@ -298,12 +286,9 @@ public class WelcomeScreen : MonoBehaviour
 		Button_Cancel(touched_object);
 		if (touched_object == OBJ_B_CONTINUE)
 		{
-			int num = 0;
 			Vector3 vector = State.menus_script.TRANS_MENUS.position;
-			float num2;
-			vector.x = (num2 = num);
-			Vector3 vector2;
-			State.menus_script.TRANS_MENUS.position = (vector2 = vector);
+			vector.x = 0;
+			State.menus_script.TRANS_MENUS.position = vector;
 		}
 		else if (touched_object == OBJ_B_SOUND)
 		{
