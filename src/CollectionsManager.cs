@@ -266,7 +266,7 @@ public class CollectionsManager : MonoBehaviour
         GameObject Flurry_Object = GameObject.Find ("Flurry(Clone)");
         if(Flurry_Object)
         {
-            m_flurry = (Component)Flurry_Object.GetComponent ("Flurry");
+            m_flurry = Flurry_Object.GetComponent ("Flurry");
         }
         else
             Debug.Log("Flurry Object Not Setup");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class InAppPurchasing : MonoBehaviour
@@ -80,7 +79,7 @@ public class InAppPurchasing : MonoBehaviour
 		while (! this.m_allow_purchase_button_press)
 		{
 			yield_count = yield_count+1;
-			TEXT_COMMUNICATING.text = ((string) (RuntimeServices.op_Addition(TEXT_COMMUNICATING.text, ".")));
+			TEXT_COMMUNICATING.text += ".";
 			if (yield_count > 5)
 			{
 				yield_count = 0;

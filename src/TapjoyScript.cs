@@ -20,7 +20,7 @@ public class TapjoyScript : UnityEngine.MonoBehaviour
 	public virtual System.Collections.IEnumerator Init_TapJoy()
 	{
 		TapjoyAndroid.init("YOUR_TAPJOY_APP_ID", "YOUR_TAPJOY_SECRET_KEY");
-		yield return new UnityEngine.WaitForSeconds((float)1);
+		yield return new UnityEngine.WaitForSeconds(1);
 		Add_Free_Coins_To_Player(TapjoyAndroid.getTapPoints());
 	}
 	public virtual System.Collections.IEnumerator isFeaturedAppAvailable()
@@ -31,7 +31,7 @@ public class TapjoyScript : UnityEngine.MonoBehaviour
 		{
 			OBJ_T_CONNECTION.active = true;
 			TEXT_CONNECTION.text = " Internet Connection Required.";
-			yield return new UnityEngine.WaitForSeconds((float)1);
+			yield return new UnityEngine.WaitForSeconds(1);
 			OBJ_T_CONNECTION.active = false;
 			yield break;
 		}

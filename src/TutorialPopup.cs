@@ -110,7 +110,7 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 		// WaitForSeconds runs on scaled time, so the wait has to come before timeScale is set to
 		// 0. This lets the prompt appear for a frame before play freezes.
 		yield return new UnityEngine.WaitForSeconds(0.1f);
-		UnityEngine.Time.timeScale = (float)0;
+		UnityEngine.Time.timeScale = 0;
 	}
 	public virtual System.Collections.IEnumerator Display_TripleCoin_Tip()
 	{
@@ -123,7 +123,7 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 		m_got_triple_coin_once = 1;
 		UnityEngine.PlayerPrefs.SetInt("got_triple-coin_once", 1);
 		yield return new UnityEngine.WaitForSeconds(0.1f);
-		UnityEngine.Time.timeScale = (float)0;
+		UnityEngine.Time.timeScale = 0;
 	}
 	public virtual System.Collections.IEnumerator Display_CoinAttack_Tutorial()
 	{
@@ -136,7 +136,7 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 		m_got_coin_attack_once = 1;
 		UnityEngine.PlayerPrefs.SetInt("got_coin-attack_once", 1);
 		yield return new UnityEngine.WaitForSeconds(0.1f);
-		UnityEngine.Time.timeScale = (float)0;
+		UnityEngine.Time.timeScale = 0;
 	}
 	public virtual void Update()
 	{

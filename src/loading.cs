@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Loading : MonoBehaviour
@@ -46,9 +45,9 @@ public class Loading : MonoBehaviour
 		
 		Progression.current_xp = sTools.Get_Pref("current_xp",0);
 		State.device_generation = sTools.Get_Device_Generation();
-		TEXT_LOADING.text = ((string) (RuntimeServices.op_Addition(TEXT_LOADING.text, ".")));
+		TEXT_LOADING.text += ".";
 		yield return new WaitForSeconds(0.1f);
-		TEXT_LOADING.text = ((string) (RuntimeServices.op_Addition(TEXT_LOADING.text, ".")));
+		TEXT_LOADING.text += ".";
 		yield return new WaitForSeconds(0.1f);
 		Application.LoadLevel("Main");
 	}
@@ -57,30 +56,30 @@ public class Loading : MonoBehaviour
 	{
 		// Save Trink Location
 		PlayerPrefs.SetInt("trinks_saved", 1);
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("s_trink_set", (object) 0), 0);
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("s_trink_member", (object) 0), 1);
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_trink_pos_x", (object) 0), 0.4601970f);
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_trink_pos_y", (object) 0), 0.2784545f);
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_trink_pos_z", (object) 0), -1.350929f);
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_trink_angle_x", (object) 0), 270);
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_trink_angle_y", (object) 0), 52.85173f);
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_trink_angle_z", (object) 0), 0);
+		PlayerPrefs.SetInt("s_trink_set" + 0, 0);
+		PlayerPrefs.SetInt("s_trink_member" + 0, 1);
+		PlayerPrefs.SetFloat("s_trink_pos_x" + 0, 0.4601970f);
+		PlayerPrefs.SetFloat("s_trink_pos_y" + 0, 0.2784545f);
+		PlayerPrefs.SetFloat("s_trink_pos_z" + 0, -1.350929f);
+		PlayerPrefs.SetFloat("s_trink_angle_x" + 0, 270);
+		PlayerPrefs.SetFloat("s_trink_angle_y" + 0, 52.85173f);
+		PlayerPrefs.SetFloat("s_trink_angle_z" + 0, 0);
 		// Save Coin Locations
 		PlayerPrefs.SetInt("sp_coins_saved", 3);
 		// #1
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("s_sp_coin_type", (object) 0), 4); // Booster gem
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_sp_coin_x", (object) 0), -0.1732925f); // x
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_sp_coin_z", (object) 0), -1.738722f); // z
+		PlayerPrefs.SetInt("s_sp_coin_type" + 0, 4); // Booster gem
+		PlayerPrefs.SetFloat("s_sp_coin_x" + 0, -0.1732925f); // x
+		PlayerPrefs.SetFloat("s_sp_coin_z" + 0, -1.738722f); // z
 		
 		// #2
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("s_sp_coin_type", (object) 1), 2); // Silver Wellan
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_sp_coin_x", (object) 1), -0.3827879f); // x
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_sp_coin_z", (object) 1), -1.062207f); // z
+		PlayerPrefs.SetInt("s_sp_coin_type" + 1, 2); // Silver Wellan
+		PlayerPrefs.SetFloat("s_sp_coin_x" + 1, -0.3827879f); // x
+		PlayerPrefs.SetFloat("s_sp_coin_z" + 1, -1.062207f); // z
 		
 		// #3
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("s_sp_coin_type", (object) 2), 1); // Bronze Wellan
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_sp_coin_x", (object) 2), 0.4126971f); // x
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("s_sp_coin_z", (object) 2), -0.4546311f); // z
+		PlayerPrefs.SetInt("s_sp_coin_type" + 2, 1); // Bronze Wellan
+		PlayerPrefs.SetFloat("s_sp_coin_x" + 2, 0.4126971f); // x
+		PlayerPrefs.SetFloat("s_sp_coin_z" + 2, -0.4546311f); // z
 	}
 	
 	public virtual void  Main()

@@ -1,15 +1,7 @@
 // Stand-in for the script runtime that the scripts were compiled against (Boo.Lang and
-// UnityScript.Lang): string addition, the duck-typing marker and the dynamic Array.
+// UnityScript.Lang): the duck-typing marker and the dynamic Array.
 using System.Collections;
 using System.Collections.Generic;
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(string lhs, object rhs) => lhs + rhs;
-    }
-}
 
 namespace Boo.Lang
 {
