@@ -91,14 +91,14 @@ public class Progression : MonoBehaviour
     public static void  Set_Progression()
     {
         Loading_Determine_Level_And_Level_Reqs(((int) current_xp));
-        int test_cycle_length = 5;
+        int bonus_cycle_length = 5;
         // The bonus cycles 1..5 with level: level 7 gives (6 % 5) + 1 = 2, a coin shower.
-        level_up_bonus = (((current_level - 1) % test_cycle_length) + 1);
+        level_up_bonus = (((current_level - 1) % bonus_cycle_length) + 1);
         // One extra regeneration limit per completed cycle of five levels: level 12 gives 11 / 5 =
         // 2.
-        extra_limit_increase = (current_level - 1) / test_cycle_length;
+        extra_limit_increase = (current_level - 1) / bonus_cycle_length;
         // The remainder is at most 4, so with a threshold of 5 this branch never runs.
-        if ((current_level - 1) % test_cycle_length > level_at_which_limit_increases) {
+        if ((current_level - 1) % bonus_cycle_length > level_at_which_limit_increases) {
             extra_limit_increase++;
         }
     }

@@ -648,7 +648,7 @@ public class Spawner : MonoBehaviour {
 		Save_Special_Coins_In_Game();
 	}
 	
-	public virtual GameObject Get_Random_Gold_Coin_Index()
+	public virtual GameObject Get_Random_Gold_Coin()
 	{
 		int index = Random.Range(0,m_gold_coins_in_game.length);
 		

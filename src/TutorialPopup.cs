@@ -31,29 +31,27 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 	/// the tip as seen. A net count of five shows the tip. Index 3 shows its tip on the third
 	/// triple coin, and index 4 shows its tip at once.
 	/// </summary>
-	public virtual void Check_Tutorial(int v_coin_index, int v_type)
+	public virtual void Check_Tutorial(int coin_index, int type)
 	{
-		int coin_index;
-		coin_index = v_coin_index;
 		if (coin_index == -1)
 		{
 			if (m_got_single_drop_tip_once != 0)
 			{
 				return;
 			}
-			if (v_type == 4)
+			if (type == 4)
 			{
 				numSingleDrops++;
 			}
 			else
 			{
-				if (v_type == 3)
+				if (type == 3)
 				{
 					numSingleDrops--;
 				}
 				else
 				{
-					if (v_type == 1)
+					if (type == 1)
 					{
 						m_got_single_drop_tip_once = 1;
 					}
@@ -144,14 +142,14 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 		{
 			// In the editor there is no real touch. The default Touch is passed to InputTools
 			// instead of calling GetTouch.
-			UnityEngine.Touch v_t = default(UnityEngine.Touch);
+			UnityEngine.Touch touch = default(UnityEngine.Touch);
 			if (!State.testing_in_editor)
 			{
-				v_t = UnityEngine.Input.GetTouch(0);
+				touch = UnityEngine.Input.GetTouch(0);
 			}
 			// Requiring the same 0.25 s delay stops the tap that caused the tip from also closing
 			// it. Only a tip pause, where timeScale is 0, gets resumed here.
-			if (InputTools.Phase_is_Ended(v_t) && UnityEngine.Time.timeScale == 0 && UnityEngine.Time.realtimeSinceStartup - pauseStart >= numSecondsDelay)
+			if (InputTools.Phase_is_Ended(touch) && UnityEngine.Time.timeScale == 0 && UnityEngine.Time.realtimeSinceStartup - pauseStart >= numSecondsDelay)
 			{
 				// Resumes at the configured game speed rather than 1, so a changed game speed is
 				// kept after the tip closes.

@@ -141,34 +141,34 @@ public class WelcomeScreen : MonoBehaviour
 
 	public virtual void Calculate_Coins_Gained()
 	{
-		float num = State.time_script.Get_Minutes_Passed();
-		int num2 = State.Get_Coin_Regen_Limit();
+		float minutes_passed = State.time_script.Get_Minutes_Passed();
+		int regen_limit = State.Get_Coin_Regen_Limit();
 		// Offline coins are whole minutes elapsed divided by the minutes-per-coin for the current
 		// bonus tier, truncated; e.g. 125 minutes at 10 per coin gives 12. Checked arithmetic
 		// throws rather than wrapping if the quotient exceeds int range.
-		int num3 = checked((int)(num / State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index]));
+		int coins_gained = checked((int)(minutes_passed / State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index]));
 		// Taken before any coins are added, so the message reflects the balance on arrival, not
 		// after the award.
-		bool already_at_regen_lmit = State.player_coins >= num2;
-		if (num3 > 0 && State.player_coins < num2)
+		bool already_at_regen_lmit = State.player_coins >= regen_limit;
+		if (coins_gained > 0 && State.player_coins < regen_limit)
 		{
 			// Clamp the award so the balance lands exactly on the limit; e.g. limit 100, balance
 			// 95, earned 12 gives 5.
-			if (checked(State.player_coins + num3) > num2)
+			if (checked(State.player_coins + coins_gained) > regen_limit)
 			{
-				num3 = checked(num2 - State.player_coins);
-				State.pan_player_script.StartCoroutine_Auto(State.pan_player_script.Add_Coin_To_Player(num3, true));
+				coins_gained = checked(regen_limit - State.player_coins);
+				State.pan_player_script.StartCoroutine_Auto(State.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 			}
 			else
 			{
-				State.pan_player_script.StartCoroutine_Auto(State.pan_player_script.Add_Coin_To_Player(num3, true));
+				State.pan_player_script.StartCoroutine_Auto(State.pan_player_script.Add_Coin_To_Player(coins_gained, true));
 			}
 		}
-		else if (num3 < 0)
+		else if (coins_gained < 0)
 		{
-			num3 = 0;
+			coins_gained = 0;
 		}
-		Display_Coins_Gained_Message(num3, already_at_regen_lmit);
+		Display_Coins_Gained_Message(coins_gained, already_at_regen_lmit);
 	}
 
 	public virtual void Income_Rules_Message()

@@ -211,7 +211,7 @@ public class JobTests
         string quake = giant.Run("wait 2");
         Assert.Contains("log: vibrate", quake);
         Assert.Contains("log: sound: giant_coin_landing", quake);
-        dynamic coin = giant.Script("spawner_script").Get_Random_Gold_Coin_Index();
+        dynamic coin = giant.Script("spawner_script").Get_Random_Gold_Coin();
         Assert.Equal(1.22f, (float)coin.rigidbody.velocity.y, 3);
     }
 

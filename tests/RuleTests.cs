@@ -136,7 +136,7 @@ public class RuleTests
             spawner.Spawn_Coin(spawner.TRANS_COIN_SPAWN.position, spawner.TRANS_COIN_SPAWN.rotation);
         game.Run("wait 0.1");
         Assert.Equal(0.18f, (float)spawner.COLLIDER_FLOOR.material.dynamicFriction, 3);
-        dynamic coin = spawner.Get_Random_Gold_Coin_Index();
+        dynamic coin = spawner.Get_Random_Gold_Coin();
         Assert.Equal(0.27f, (float)coin.GetComponent("Coin").COLLIDER.material.dynamicFriction, 3);
 
         coin.transform.position = (dynamic)game.Vector(1.3f, 0.1f, 0);
