@@ -104,7 +104,7 @@ public class Coin : MonoBehaviour {
     }
         
     public virtual bool Is_Silver_Coin () {
-        return (m_coin_type == 4);
+        return (m_coin_type == State.Silver_Coin_Index);
     }
     
     public virtual bool Is_Red_Coin () {

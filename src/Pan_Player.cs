@@ -156,7 +156,7 @@ public class Pan_Player : MonoBehaviour{
 			}else{
 				Special_Coin_Effect(coin_script.m_coin_type);
 				
-				if(coin_script.m_coin_type==4/*silver coin*/){
+				if(coin_script.m_coin_type==State.Silver_Coin_Index){
 					State.progression_script.Add_XP( Progression.silver_coin_xp );
 				}else{
 					State.progression_script.Add_XP( Progression.special_non_silver_coin_xp );

@@ -249,7 +249,7 @@ public class sGame : MonoBehaviour
 	{
 		// Starts from four free dots and removes one per drop still inside the limit window; dots
 		// at or past that count are hidden.
-		m_dropped_coins_count = 4;
+		m_dropped_coins_count = MAX_COINS_DROPPED;
 		for(int i = 0; i < a_coin_dropped_times.Length; i++)
 		{
 			if(Time.time - a_coin_dropped_times[i] < COIN_LIMIT_DURATION)
