@@ -60,8 +60,7 @@ public class Coin : MonoBehaviour {
     /// </summary>
     public virtual IEnumerator Arrive_From_Shower (bool bonus_coin) {
         // Turn on an Emit effect for each coin that drops.
-        Rigidbody my_rigid;
-        my_rigid = rigidbody;
+        Rigidbody my_rigid = rigidbody;
         my_rigid.drag += 2;		// This is so the coins fall into the box a little slower.  It's cuter that way.
         if (bonus_coin)
             my_rigid.drag += 1;

@@ -100,8 +100,6 @@ public class Collection : MonoBehaviour {
     }
     
     public virtual void Sell_Trinket () {
-        // This result is never used below.
-        bool next_bonus_check = Selling_Will_Lock_Bonus ();
         string item_string = "collectable" + m_collection_index + "" + m_object_on_display_index;
         int value = sTools.Get_Pref (item_string, 0);
         if (value > 0) {

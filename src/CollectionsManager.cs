@@ -191,9 +191,8 @@ public class CollectionsManager : MonoBehaviour
         // Fades in over about 11 steps of 0.1 alpha, one step per 0.01 s wait.
         for(i = 0; i <= 1; i += 0.1f)
         {
-            float temp3=i;
             Color temp4= OBJ_REWARD_UNLOCKED.renderer.material.color;
-            temp4.a = temp3;
+            temp4.a = i;
             OBJ_REWARD_UNLOCKED.renderer.material.color = temp4;
             yield return new WaitForSeconds (0.01f);
         }
@@ -219,9 +218,8 @@ public class CollectionsManager : MonoBehaviour
         // Fades out in 0.05 steps, about twice as many steps as the fade in.
         for(i = 1; i >= 0; i -=  0.05f)
         {
-            float temp5=i;
             Color temp6= OBJ_REWARD_UNLOCKED.renderer.material.color;
-            temp6.a = temp5;
+            temp6.a = i;
             OBJ_REWARD_UNLOCKED.renderer.material.color = temp6;
             yield return new WaitForSeconds (0.01f);
         }
@@ -311,7 +309,6 @@ public void  Remove_Trinket_From_Play(GameObject trinket)
         for(int i = 0; i < a_obj_trinkets_in_play_area.length; i++)
             if(trinket == a_obj_trinkets_in_play_area[i])
             {
-                Vector2 trinket_values = (Vector2)a_indices_trinkets_in_play_area[i];
                 a_obj_trinkets_in_play_area.RemoveAt (i);
                 a_indices_trinkets_in_play_area.RemoveAt (i);
                 Destroy (trinket);
@@ -482,7 +479,6 @@ public void  Clicked_On_Trinket (GameObject touched_object)//acts a lot like but
         // 0.33 gives about 0.41 of the prefab size.
         prefab_trans.localScale = duplicated_prefab.transform.localScale*0.33f;
         m_object_being_displayed = duplicated_prefab;
-        GameObject sender = touched_object;
         // Parented last, after the world-space position, rotation and scale have been set.
         prefab_trans.parent = State.menus_script.TRANS_MENUS;
 }
@@ -779,14 +775,12 @@ public void  Clicked_On_Trinket (GameObject touched_object)//acts a lot like but
                 
                 if(temp_y <= MAX_Y)
                 {
-                    float temp = MAX_Y;
                     Vector3 temp1 = TRANS_COLLECTIONS_MENU.localPosition;
-                    temp1.y = temp;
+                    temp1.y = MAX_Y;
                     TRANS_COLLECTIONS_MENU.localPosition = temp1;
                 }else{
-                    float temp2 = temp_y;
                     Vector3 temp3 = TRANS_COLLECTIONS_MENU.localPosition;
-                    temp3.y = temp2;
+                    temp3.y = temp_y;
                     TRANS_COLLECTIONS_MENU.localPosition = temp3;
                 }
 
@@ -796,14 +790,12 @@ public void  Clicked_On_Trinket (GameObject touched_object)//acts a lot like but
                     
                     if(temp_y >= MIN_Y)
                     {
-                        float temp = MIN_Y;
                         Vector3 temp1 = TRANS_COLLECTIONS_MENU.localPosition;
-                        temp1.y = temp;
+                        temp1.y = MIN_Y;
                         TRANS_COLLECTIONS_MENU.localPosition = temp1;
                     }else{
-                        float temp2 = temp_y;
                         Vector3 temp3 = TRANS_COLLECTIONS_MENU.localPosition;
-                        temp3.y = temp2;
+                        temp3.y = temp_y;
                         TRANS_COLLECTIONS_MENU.localPosition = temp3;
                     }
                 }

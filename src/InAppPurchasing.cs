@@ -133,9 +133,8 @@ public class InAppPurchasing : MonoBehaviour
 	
 	public virtual IEnumerator Bought_Coins_Message(string message)
 	{
-		bool active_value = true;
 		this.m_bought_coins_message_start_time = Time.realtimeSinceStartup;
-		if (OBJ_T_BOUGHT_COINS_MESSAGE.active == active_value)
+		if (OBJ_T_BOUGHT_COINS_MESSAGE.active)
 		{
 			TEXT_BOUGHT_COINS_MESSAGE.text = message;
 			yield break;

@@ -357,9 +357,8 @@ public class Pan_Player : MonoBehaviour{
 			
 		}else{
 			
-			float temp_y = BONUS_MSG_START_POS_Y;
 			Vector3 temp_pos = transform_to_display.localPosition;
-			temp_pos.y = temp_y;
+			temp_pos.y = BONUS_MSG_START_POS_Y;
 			transform_to_display.localPosition = temp_pos;
 			
 		}
@@ -653,16 +652,14 @@ public class Pan_Player : MonoBehaviour{
 				
 				//float upwards to a max for a bit
 				if(temp_y >= BONUS_MSG_MAX_POS_Y){
-					float temp_y_max = BONUS_MSG_MAX_POS_Y;
 					Vector3 temp_pos_max = m_bonus_message_trans.localPosition;
-					temp_pos_max.y = temp_y_max;
+					temp_pos_max.y = BONUS_MSG_MAX_POS_Y;
 					m_bonus_message_trans.localPosition = temp_pos_max;
 					
 				//move an amount until it reaches max bonus_floating_position_y
 				}else{
-					float temp_y_new = temp_y;
 					Vector3 temp_pos_new = m_bonus_message_trans.localPosition;
-					temp_pos_new.y = temp_y_new;
+					temp_pos_new.y = temp_y;
 					m_bonus_message_trans.localPosition = temp_pos_new;
 				}
 			}
@@ -698,16 +695,14 @@ public class Pan_Player : MonoBehaviour{
 			
 			//float upwards to a max for a bit
 			if(temp_y >= BONUS_MSG_MAX_POS_Y){
-				float temp_y_max = BONUS_MSG_MAX_POS_Y;
 				Vector3 temp_pos_max = special_msg_transform.localPosition;
-				temp_pos_max.y = temp_y_max;
+				temp_pos_max.y = BONUS_MSG_MAX_POS_Y;
 				special_msg_transform.localPosition = temp_pos_max;
 				
 			//move an amount until it reaches max bonus_floating_position_y
 			}else{
-				float temp_y_new = temp_y;
 				Vector3 temp_pos_new = special_msg_transform.localPosition;
-				temp_pos_new.y = temp_y_new;
+				temp_pos_new.y = temp_y;
 				special_msg_transform.localPosition = temp_pos_new;
 			}
 		}
@@ -735,17 +730,15 @@ public class Pan_Player : MonoBehaviour{
 			//floating towards center of screen
 			if(temp_y < MIDSCREEN_PRIZE_MESSAGE_POS_Y){
 				
-				float temp_y_new = temp_y;
 				Vector3 temp_pos_new = TRANS_PRIZE_MESSAGE.localPosition;
-				temp_pos_new.y = temp_y_new;
+				temp_pos_new.y = temp_y;
 				TRANS_PRIZE_MESSAGE.localPosition = temp_pos_new;
 			
 			//moment on screen without floating up
 			}else{
 				
-				float temp_y_max = MIDSCREEN_PRIZE_MESSAGE_POS_Y;
 				Vector3 temp_pos_max = TRANS_PRIZE_MESSAGE.localPosition;
-				temp_pos_max.y = temp_y_max;
+				temp_pos_max.y = MIDSCREEN_PRIZE_MESSAGE_POS_Y;
 				TRANS_PRIZE_MESSAGE.localPosition = temp_pos_max;
 				
 				m_prize_wait_start_time = Time.time;
@@ -766,28 +759,24 @@ public class Pan_Player : MonoBehaviour{
 			//floating towards the prize button
 			if(temp_x < PRIZE_FINAL_POS_X){
 				
-				float temp_x_new = temp_x;
 				Vector3 temp_pos_new_x = TRANS_PRIZE_MESSAGE.localPosition;
-				temp_pos_new_x.x = temp_x_new;
+				temp_pos_new_x.x = temp_x;
 				TRANS_PRIZE_MESSAGE.localPosition = temp_pos_new_x;
 			
-				float temp_y_new = temp_y;
 				Vector3 temp_pos_new_y = TRANS_PRIZE_MESSAGE.localPosition;
-				temp_pos_new_y.y = temp_y_new;
+				temp_pos_new_y.y = temp_y;
 				TRANS_PRIZE_MESSAGE.localPosition = temp_pos_new_y;
 			
 			//reached its final pos
 			}else{
 
 				
-				int temp_xx = 0;
 				Vector3 temp_pos_xx = TRANS_PRIZE_MESSAGE.localPosition;
-				temp_pos_xx.x = temp_xx;
+				temp_pos_xx.x = 0;
 				TRANS_PRIZE_MESSAGE.localPosition = temp_pos_xx;
 				
-				int temp_yy = -30;
 				Vector3 temp_pos_yy = TRANS_PRIZE_MESSAGE.localPosition;
-				temp_pos_yy.y = temp_yy;
+				temp_pos_yy.y = -30;
 				TRANS_PRIZE_MESSAGE.localPosition = temp_pos_yy;
 				
 				

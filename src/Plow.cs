@@ -79,17 +79,15 @@ public class Plow : MonoBehaviour{
 		// snapping every time.
 		if(Mathf.Abs(TRANSFORM.localPosition.z-m_starting_local_z_pos)>0.01f){
 		
-			float temp_z = m_starting_local_z_pos;
 			Vector3 temp_pos = TRANSFORM.localPosition;
-			temp_pos.z = temp_z;
+			temp_pos.z = m_starting_local_z_pos;
 			TRANSFORM.localPosition = temp_pos;
 			
 		}
 		if(Mathf.Abs(TRANSFORM.localPosition.y-m_starting_local_y_pos)>0.01f){
 		
-			float temp_y = m_starting_local_y_pos;
 			Vector3 temp_pos = TRANSFORM.localPosition;
-			temp_pos.y = temp_y;
+			temp_pos.y = m_starting_local_y_pos;
 			TRANSFORM.localPosition = temp_pos;
 			
 		}

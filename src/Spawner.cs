@@ -71,8 +71,7 @@ public class Spawner : MonoBehaviour {
 	/// </summary>
 	public virtual int Get_Total_Coins() 
 	{
-		int total = m_gold_coins_in_game.length + m_gold_coins_using_box_in_game.length + m_special_coins_in_game.length;
-		return total;
+		return m_gold_coins_in_game.length + m_gold_coins_using_box_in_game.length + m_special_coins_in_game.length;
 	}
 
 	public virtual void  Awake()
@@ -503,8 +502,7 @@ public class Spawner : MonoBehaviour {
 		}
 		
 		// Returns null when no coin in either list lies within |x| <= 0.75.
-		GameObject null_object = null;
-		return null_object;
+		return null;
 	}
 	
 	public virtual GameObject Get_Random_Coin_To_Convert()

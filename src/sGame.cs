@@ -192,7 +192,6 @@ public class sGame : MonoBehaviour
 			StartCoroutine_Auto(No_Coin_Dots_SFX());
 		else
 		{
-			Transform parent_trans = touched_object.transform;
 			// Taps nearer than MINIMUM_SPAWN_POSITION_Z are ignored unless on the floor button or
 			// plow; this check runs before the time is recorded, so a refused tap uses no drop
 			// slot.
