@@ -50,6 +50,4 @@ public class ArrowPrompt : MonoBehaviour {
             gameObject.SetActiveRecursively (false);
                             
     }
-    
-    public virtual void Main () {}
 }

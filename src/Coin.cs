@@ -123,6 +123,4 @@ public class Coin : MonoBehaviour {
         yield return new WaitForSeconds (0.5f);
         State.sound_script.play_collision_sfx ("many_coins_clanging");
     }
-    
-    public virtual void Main () {}
 }

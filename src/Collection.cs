@@ -243,6 +243,4 @@ public class Collection : MonoBehaviour {
             m_sell_message = "Sell Puppy for " + TRINKET_VALUE + " Coins.";
         }
     }
-    
-    public virtual void Main () {}
 }

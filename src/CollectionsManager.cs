@@ -801,8 +801,4 @@ public void  Clicked_On_Trinket (GameObject touched_object)//acts a lot like but
                 }
             }
 }
-
-    public void  Main ()
-{
-}
 }

@@ -4,7 +4,4 @@ using UnityEngine;
 [Serializable]
 public class GameCenterScript : MonoBehaviour
 {
-	public virtual void  Main()
-	{
-	}
 }

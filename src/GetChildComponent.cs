@@ -7,8 +7,4 @@ public class GetChildComponent : MonoBehaviour
 	public virtual void  Update()
 	{
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -168,8 +168,4 @@ public class InAppPurchasing : MonoBehaviour
 		yield return new WaitForSeconds(1);
 		OBJ_T_COMMUNICATING.active = false;
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -41,6 +41,4 @@ public class InputTools : MonoBehaviour
 		else
 			return false;
 	}
-	
-	public void  Main (){}
 }

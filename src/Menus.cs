@@ -456,8 +456,4 @@ public class Menus : MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main ()
-	{
-	}
 }

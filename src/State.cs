@@ -142,7 +142,4 @@ public class State : UnityEngine.MonoBehaviour
 	public static void Reset_Static_Vars()
 	{
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -67,7 +67,4 @@ public class TapjoyScript : UnityEngine.MonoBehaviour
 			StartCoroutine_Auto(Init_TapJoy());
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

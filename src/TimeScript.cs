@@ -64,7 +64,4 @@ public class TimeScript : UnityEngine.MonoBehaviour
 		int minute_diff = time_now.Minute - sTools.Get_Pref("logoff_minute", 0);
 		return Math.Min(minute_diff + hour_diff, MAX_HOUR_DIFF * 60);
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -161,7 +161,4 @@ public class TutorialPopup : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

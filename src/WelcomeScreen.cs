@@ -312,8 +312,4 @@ public class WelcomeScreen : MonoBehaviour
 			RENDERER_T_WHY.material.color = Color.black;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -81,8 +81,4 @@ public class Loading : MonoBehaviour
 		PlayerPrefs.SetFloat("s_sp_coin_x" + 2, 0.4126971f); // x
 		PlayerPrefs.SetFloat("s_sp_coin_z" + 2, -0.4546311f); // z
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

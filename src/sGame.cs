@@ -371,6 +371,4 @@ public class sGame : MonoBehaviour
 			}
 		}
 	}
-	
-	public void  Main (){}
 }

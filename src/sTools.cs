@@ -62,6 +62,4 @@ public class sTools : MonoBehaviour
 		int new_amount_i = (int)((decimal)amount * 100);
 		string new_amount = new_amount_i.ToString();
 		return (new_amount_i < 100) ? ((new_amount_i < 10) ? (".0" + new_amount) : ("." + new_amount)) : (new_amount.Substring(0, new_amount.Length-2) + "." + new_amount.Substring(new_amount.Length-2, 2));}
-	
-	public void  Main (){}
 }
