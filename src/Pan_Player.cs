@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityScript.Lang;
 using System.Collections;
-using Boo.Lang;
 
 [System.Serializable]
 public class Pan_Player : MonoBehaviour{
