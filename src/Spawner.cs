@@ -852,16 +852,15 @@ public class Spawner : MonoBehaviour {
 				continue;
 			}
 			
-			size++;
-			
 			Transform tr = new_coin.transform;
-			PlayerPrefs.SetFloat( "s_nbCoinx" + (size - 1), tr.position.x);
-			PlayerPrefs.SetFloat( "s_nbCoiny" + (size - 1), tr.position.y);
-			PlayerPrefs.SetFloat( "s_nbCoinz" + (size - 1), tr.position.z);
+			PlayerPrefs.SetFloat( "s_nbCoinx" + size, tr.position.x);
+			PlayerPrefs.SetFloat( "s_nbCoiny" + size, tr.position.y);
+			PlayerPrefs.SetFloat( "s_nbCoinz" + size, tr.position.z);
 			
-			PlayerPrefs.SetFloat( "s_nbCoinax" + (size - 1), tr.eulerAngles.x);
-			PlayerPrefs.SetFloat( "s_nbCoinay" + (size - 1), tr.eulerAngles.y);
-			PlayerPrefs.SetFloat( "s_nbCoinaz" + (size - 1), tr.eulerAngles.z);
+			PlayerPrefs.SetFloat( "s_nbCoinax" + size, tr.eulerAngles.x);
+			PlayerPrefs.SetFloat( "s_nbCoinay" + size, tr.eulerAngles.y);
+			PlayerPrefs.SetFloat( "s_nbCoinaz" + size, tr.eulerAngles.z);
+			size++;
 		}
 		
 		PlayerPrefs.SetInt ( "s_nb_coins_saved", size );
@@ -876,16 +875,15 @@ public class Spawner : MonoBehaviour {
 				continue;
 			}
 			
-			size++;
-			
 			Transform tr = new_coin.transform;
-			PlayerPrefs.SetFloat( "s_bCoinx" + (size - 1), tr.position.x);
-			PlayerPrefs.SetFloat( "s_bCoiny" + (size - 1), tr.position.y);
-			PlayerPrefs.SetFloat( "s_bCoinz" + (size - 1), tr.position.z);
+			PlayerPrefs.SetFloat( "s_bCoinx" + size, tr.position.x);
+			PlayerPrefs.SetFloat( "s_bCoiny" + size, tr.position.y);
+			PlayerPrefs.SetFloat( "s_bCoinz" + size, tr.position.z);
 			
-			PlayerPrefs.SetFloat( "s_bCoinax" + (size - 1), tr.eulerAngles.x);
-			PlayerPrefs.SetFloat( "s_bCoinay" + (size - 1), tr.eulerAngles.y);
-			PlayerPrefs.SetFloat( "s_bCoinaz" + (size - 1), tr.eulerAngles.z);
+			PlayerPrefs.SetFloat( "s_bCoinax" + size, tr.eulerAngles.x);
+			PlayerPrefs.SetFloat( "s_bCoinay" + size, tr.eulerAngles.y);
+			PlayerPrefs.SetFloat( "s_bCoinaz" + size, tr.eulerAngles.z);
+			size++;
 		}
 		
 		PlayerPrefs.SetInt ( "s_b_coins_saved", size );
@@ -901,20 +899,19 @@ public class Spawner : MonoBehaviour {
 				continue;
 			}
 			
-			size++;
-			
 			Transform tr = special_coin.transform;
 			Coin special_coin_script = special_coin.GetComponent(typeof( Coin )) as Coin;
 			
-			PlayerPrefs.SetInt( "s_sp_coin_type" + (size - 1), special_coin_script.m_coin_type );
+			PlayerPrefs.SetInt( "s_sp_coin_type" + size, special_coin_script.m_coin_type );
 			
-			PlayerPrefs.SetFloat( "s_sp_coin_x" + (size - 1), tr.position.x);
-			PlayerPrefs.SetFloat( "s_sp_coin_y" + (size - 1), tr.position.y);
-			PlayerPrefs.SetFloat( "s_sp_coin_z" + (size - 1), tr.position.z);
+			PlayerPrefs.SetFloat( "s_sp_coin_x" + size, tr.position.x);
+			PlayerPrefs.SetFloat( "s_sp_coin_y" + size, tr.position.y);
+			PlayerPrefs.SetFloat( "s_sp_coin_z" + size, tr.position.z);
 			
-			PlayerPrefs.SetFloat( "s_sp_coin_ax" + (size - 1), tr.eulerAngles.x);
-			PlayerPrefs.SetFloat( "s_sp_coin_ay" + (size - 1), tr.eulerAngles.y);
-			PlayerPrefs.SetFloat( "s_sp_coin_az" + (size - 1), tr.eulerAngles.z);
+			PlayerPrefs.SetFloat( "s_sp_coin_ax" + size, tr.eulerAngles.x);
+			PlayerPrefs.SetFloat( "s_sp_coin_ay" + size, tr.eulerAngles.y);
+			PlayerPrefs.SetFloat( "s_sp_coin_az" + size, tr.eulerAngles.z);
+			size++;
 		}
 		
 		PlayerPrefs.SetInt ( "sp_coins_saved", size );
@@ -938,12 +935,12 @@ public class Spawner : MonoBehaviour {
 				continue;
 			}
 			
-			num_special_coins++;
 			Coin script = special_coin.GetComponent(typeof(Coin)) as Coin;
 			Transform coin_transform = special_coin.transform;
-			PlayerPrefs.SetInt( "s_sp_coin_type" + (num_special_coins - 1), script.m_coin_type );
-			PlayerPrefs.SetFloat( "s_sp_coin_x" + (num_special_coins - 1), coin_transform.position.x);
-			PlayerPrefs.SetFloat( "s_sp_coin_z" + (num_special_coins - 1), coin_transform.position.z);
+			PlayerPrefs.SetInt( "s_sp_coin_type" + num_special_coins, script.m_coin_type );
+			PlayerPrefs.SetFloat( "s_sp_coin_x" + num_special_coins, coin_transform.position.x);
+			PlayerPrefs.SetFloat( "s_sp_coin_z" + num_special_coins, coin_transform.position.z);
+			num_special_coins++;
 		}
 		PlayerPrefs.SetInt ( "sp_coins_saved", num_special_coins );
 	}
